@@ -78,9 +78,9 @@ public class Game_Manager : MonoBehaviour
         // seen when positions are set.
         Palette = ColourPanel.GetComponent<Colour_Selector_Panel>().Colours;
         currentMrXMove = 0;
-        // 24 board slots hold the start node plus 23 recorded moves; the ticket-type array uses
-        // the same size so one index serves both.
-        GameBoardPosition = new GameObject[24];
+        // 25 board slots hold the start node plus 24 recorded moves; the ticket-type array has one
+        // slot a move, so move n's ticket is at n - 1 and its node at n.
+        GameBoardPosition = new GameObject[25];
         MrXMovementTypeOnTurn = new string[24];
 
         foreach (Transform child in transform)
@@ -273,25 +273,21 @@ public class Game_Manager : MonoBehaviour
         DoubleMove_Counter.text = dm.ToString();
     }
 
-    /// <summary>
-    /// Despite its name this enables four detective seats and sets the count to 5, the same as
-    /// SetPlayersTo5.
-    /// </summary>
     public void SetPlayersTo3()
     {
-        numberOfPlayers = 5;
+        numberOfPlayers = 3;
         Player_Info[1].SetActive(true);
         Player_Tokens[1].SetActive(true);
         Camera_Shortcuts[1].SetActive(true);
         Player_Info[2].SetActive(true);
         Player_Tokens[2].SetActive(true);
         Camera_Shortcuts[2].SetActive(true);
-        Player_Info[3].SetActive(true);
-        Player_Tokens[3].SetActive(true);
-        Camera_Shortcuts[3].SetActive(true);
-        Player_Info[4].SetActive(true);
-        Player_Tokens[4].SetActive(true);
-        Camera_Shortcuts[4].SetActive(true);
+        Player_Info[3].SetActive(false);
+        Player_Tokens[3].SetActive(false);
+        Camera_Shortcuts[3].SetActive(false);
+        Player_Info[4].SetActive(false);
+        Player_Tokens[4].SetActive(false);
+        Camera_Shortcuts[4].SetActive(false);
         Player_Info[5].SetActive(false);
         Camera_Shortcuts[5].SetActive(false);
         Player_Tokens[5].SetActive(false);
@@ -454,14 +450,14 @@ public class Game_Manager : MonoBehaviour
     }
 
     /// <summary>
-    /// Random.Range with int bounds excludes i, so an element never stays in its own slot on a
-    /// given step; this is a Sattolo-style shuffle, not a uniform one.
+    /// Random.Range with int bounds excludes its max, so the draw runs to i + 1 and an element may
+    /// stay in its own slot; a uniform Fisher-Yates shuffle.
     /// </summary>
     public static void Shuffle<T>(T[] array)
     {
         for (int i = array.Length - 1; i > 0; i--)
         {
-            int index = Random.Range(0, i);
+            int index = Random.Range(0, i + 1);
             T temp = array[i];
             array[i] = array[index];
             array[index] = temp;
@@ -688,7 +684,7 @@ public class Game_Manager : MonoBehaviour
                 // just filled.
                 currentMrXMove -= 1;
                 GameBoardPosition[currentMrXMove + 1] = null;
-                MrXMovementTypeOnTurn[currentMrXMove] = string.Empty;
+                MrXMovementTypeOnTurn[currentMrXMove] = null;
             }
 
 
@@ -729,8 +725,8 @@ public class Game_Manager : MonoBehaviour
 
         DestroyLines();
 
-        // Replay stops at the first empty slot, which marks the end of the recorded moves; it then
-        // restores interaction.
+        // Replay stops at the first empty slot, which marks the end of the recorded moves, or after
+        // the last slot; either way it then restores interaction.
         foreach(GameObject node in GameBoardPosition)
         {
             if(node == null)
@@ -746,6 +742,7 @@ public class Game_Manager : MonoBehaviour
                 yield return null;
             }
         }
+        canInteract = true;
     }
 
     bool hasReachedTarget = false;
