@@ -68,13 +68,13 @@ public static class MrX_Player_View
         colours.Colours = Colours.Values.ToArray();
         GameObject swatches = Make("Swatches", game.ColourPanel);
         colours.ColourPalet = Make("Palette", game.ColourPanel, active: false);
-        Label("Buttons", colours.ColourPalet, "TopLeftPicked, TopRightPicked, MidLeftPicked, MidRightPicked, BotPicked, UpdateColours");
         string[] slots = { "TopLeft", "TopRight", "MidLeft", "MidRight", "Bot" };
         for (int i = 0; i < 5; i++)
         {
             Picture("Swatch" + (i + 1), swatches).color = colours.Colours[i];
             Picture(slots[i], colours.ColourPalet).color = colours.Colours[i];
         }
+        Label("Buttons", colours.ColourPalet, "TopLeftPicked, TopRightPicked, MidLeftPicked, MidRightPicked, BotPicked, UpdateColours");
 
         game.MrXMenu = Make("MrXMenu", active: false);
         Label("Buttons", game.MrXMenu, "CloseMrXMenu, MrXToMain");
