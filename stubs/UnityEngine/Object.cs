@@ -11,13 +11,12 @@ namespace UnityEngine
         public string name { get; set; }
 
         /// <summary>Clones the object with its components; a clone of a GameObject starts as a root at the given position.</summary>
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
-            GameObject copy = Clone(source, null);
+            GameObject copy = Clone(original, null);
             copy.transform.position = position;
             Engine.Awaken(copy);
-            return copy as T ?? copy.GetComponent(original.GetType()) as T;
+            return copy;
         }
 
         static GameObject Clone(GameObject source, Transform parent)
@@ -38,7 +37,7 @@ namespace UnityEngine
         /// <summary>Removes the object at the end of the frame, as the engine does.</summary>
         public static void Destroy(Object obj)
         {
-            Engine.doomed.Add(obj as GameObject ?? (obj as Component).gameObject);
+            Engine.doomed.Add((GameObject)obj);
         }
 
         /// <summary>Every component of type T in the scene, in scene order.</summary>
@@ -74,7 +73,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(System.Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
         public T AddComponent<T>() where T : Component, new()
         {
@@ -145,7 +143,6 @@ namespace UnityEngine
         }
 
         public Vector3 forward => new Vector3(0, 0, 1);
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
