@@ -49,15 +49,13 @@ public static class Host
                 Vector2? point = words[0] == "release" ? finger : Point(words.Skip(1).ToArray());
                 if (point == null || (words[0] != "touch" && finger == null))
                 {
-                    Console.WriteLine(point == null ? "No such object or point: " + string.Join(" ", words.Skip(1)) : "No finger is down");
+                    Console.WriteLine(words[0] != "touch" && finger == null ? "No finger is down" : "No such object or point: " + string.Join(" ", words.Skip(1)));
                     return;
                 }
-                Touch touch = new Touch { position = point.Value, deltaPosition = finger == null ? new Vector2(0, 0) : point.Value - finger.Value };
-                touch.phase = words[0] == "touch" ? TouchPhase.Began : words[0] == "drag" ? TouchPhase.Moved : TouchPhase.Ended;
-                if (words[0] == "touch")
-                    touch.deltaPosition = new Vector2(0, 0);
-                finger = words[0] == "release" ? null : point;
-                Frame(touch);
+                TouchPhase phase = words[0] == "touch" ? TouchPhase.Began : words[0] == "drag" ? TouchPhase.Moved : TouchPhase.Ended;
+                Vector2 delta = phase == TouchPhase.Began ? new Vector2(0, 0) : point.Value - finger.Value;
+                finger = phase == TouchPhase.Ended ? null : point;
+                Frame(new Touch { position = point.Value, deltaPosition = delta, phase = phase });
                 return;
         }
         foreach (MonoBehaviour script in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true))

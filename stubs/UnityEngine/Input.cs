@@ -87,7 +87,7 @@ namespace UnityEngine
     {
         /// <summary>The ray runs along the view, so it hits every live collider over the point, in scene order.</summary>
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) =>
-            Object.FindObjectsOfType<Collider2D>(false).Where(c => c.enabled && c.OverlapPoint(origin))
+            Object.FindObjectsOfType<Collider2D>(false).Where(c => c.Live && c.OverlapPoint(origin))
                 .Select(c => new RaycastHit2D { collider = c }).ToArray();
     }
 }

@@ -25,10 +25,7 @@ namespace UnityEngine
             copy.transform.parent = parent;
             copy.transform.localPosition = source.transform.localPosition;
             foreach (Component c in source.components.Skip(1))
-            {
-                Component clone = (Component)c.MemberwiseCloneFor(copy);
-                copy.components.Add(clone);
-            }
+                copy.components.Add(c.MemberwiseCloneFor(copy));
             foreach (Transform child in source.transform)
                 Clone(child.gameObject, copy.transform);
             return copy;
@@ -90,7 +87,7 @@ namespace UnityEngine
         public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-        internal object MemberwiseCloneFor(GameObject owner)
+        internal Component MemberwiseCloneFor(GameObject owner)
         {
             Component c = (Component)MemberwiseClone();
             c.gameObject = owner;
