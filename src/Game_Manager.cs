@@ -672,6 +672,8 @@ public class Game_Manager : MonoBehaviour
     #endregion
     public void UndoLastMove()
     {
+        if (LastSelectedPlayerPiece == null)
+            return;
         Player last_player_moved = LastSelectedPlayerPiece.GetComponent<Player>();
 
         // Only one step can be undone, since Past_Node is cleared after use and a second call does

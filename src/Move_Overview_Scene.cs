@@ -88,6 +88,7 @@ public class Move_Overview_Scene : MonoBehaviour
             // Clear all names before rebuilding, so stops revealed by the full list do not linger
             // outside the reveal turns.
             Hide_Full_Movement_List();
+            ShowQuit();
             movesShowing = false;
             ShowMovesText.GetComponent<Text>().text = "Show All Moves";
             Update_Movement_List();
@@ -136,6 +137,7 @@ public class Move_Overview_Scene : MonoBehaviour
         movesShowing = false;
         HideQuit();
         ShowMovesText.GetComponent<Text>().text = "Show All Moves";
+        Update_Movement_List();
     }
 
     public void ShowQuit()

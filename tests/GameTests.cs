@@ -265,6 +265,7 @@ public class GameTests
         Assert.Equal("", Says("Stop1"));
         Assert.Equal("Show All Moves", Says("ShowMovesText"));
         Do("Show_Full_Movement_List", "OpenCloseOverview", "OpenCloseOverview");
+        Assert.Equal("", Says("Stop1"));
         Assert.Equal("Show All Moves", Says("ShowMovesText"));
         Assert.False(On("QuitButton"));
     }
