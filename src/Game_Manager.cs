@@ -137,7 +137,7 @@ public class Game_Manager : MonoBehaviour
         }
     }
 
-    void Check_for_Notifcaiton()
+    void Check_For_Notification()
     {
         // Notifications fire on these recorded-move counts; the shown name is the node stored at
         // that same index in GameBoardPosition.
@@ -507,7 +507,7 @@ public class Game_Manager : MonoBehaviour
 
         currentMrXMove += 1;
 
-        Check_for_Notifcaiton();
+        Check_For_Notification();
 
         if (currentMrXMove > 23)      //At the end of the game, Mr.Xs has lived to see another day.
             MrXWins();      
