@@ -85,12 +85,10 @@ public class Move_Overview_Scene : MonoBehaviour
     public void Show_Full_Movement_List() {
         ShowQuit();
         if(movesShowing) {
-            // Clear all names before rebuilding, so stops revealed by the full list do not linger
-            // outside the reveal turns.
-            Hide_Full_Movement_List();
-            ShowQuit();
             movesShowing = false;
             ShowMovesText.GetComponent<Text>().text = "Show All Moves";
+            // Rewrites every name, so stops revealed by the full list do not linger outside the
+            // reveal turns.
             Update_Movement_List();
         } else {
             ShowMovesText.GetComponent<Text>().text = "Hide All Moves";
